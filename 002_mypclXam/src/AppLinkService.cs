@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Newtonsoft.Json;
+using System.Net.Http;
+namespace mypclXam
+{
+    public class AppLinkService
+    {
+        public AppLinkService()
+        {
+        }
+       /// <summary>
+       /// Waits for a stored deep link only on the first run; afterwards it checks once. Returns an
+       /// offer address when a link exists or orgaSupport is true, otherwise the content page for
+       /// verical.
+       /// </summary>
+       public async Task<string> checkandgoAsync(bool orgaSupport,string lang,string pkgname,string deviceid,string htmllink,string verical)
+        {
+            bool isvalid = false;
+            if (Preferences.Get("isopen", "") != "yes")
+            {
+                int myc = 0;
+                // Polls every 500 ms up to 24 times, so a first run waits at most about 12 seconds
+                // for "dlink".
+                while (myc < 24)
+                {
+                    if (Preferences.Get("dlink", "") == "")
+                    {
+                        await Task.Delay(500);
+                        myc++;
+                    }
+                    else
+                    {
+                        // Setting myc past the limit means a found link skips the block below, so
+                        // "isopen" stays unset and the next call waits again.
+                        myc = 25;
+                        break;
+                    }
+                }
+                if (myc >= 24)
+                {
+                    // Reached only after a full wait with no link, so later calls stop waiting;
+                    // the recheck catches a link stored during the last delay.
+                    Preferences.Set("isopen", "yes");
+                    if (Preferences.Get("dlink", "") != "")
+                    { isvalid = true; }
+                }
+            }
+            else
+            {
+                if (Preferences.Get("dlink", "") != "")
+                { isvalid = true; }
+            }
+
+            // Non-short-circuit AND; both operands are plain bools, so this evaluates like &&.
+            if (!isvalid&orgaSupport)
+            {
+                return buildurl(lang,pkgname,deviceid,htmllink);
+            }
+
+            if (isvalid)
+            {
+                return buildurl(lang,pkgname, deviceid, htmllink);
+            }
+            else
+            {
+                // verical is appended raw, e.g. "v" gives ".../contentv.html".
+                return "https://"+ htmllink + ".cloudfront.net/content" + verical + ".html";
+            }
+        }
+        public string buildurl(string lang,string pkgname,string deviceid,string htmllink)
+        {
+            // Values are appended without URL encoding; missing preferences leave their parameters
+            // empty.
+            string url = "https://" + htmllink + ".cloudfront.net/";
+            url = url + "?packageName=" + pkgname;
+            url = url + "&AdjustId=" + Preferences.Get("adjid", "");
+            url = url + "&flowName=xamBA&lang=" + lang + "&deviceId=" + deviceid;
+            url = url + "&isPremium=false&gpsAdid=" + Preferences.Get("advid", "");
+            url = url + "&referringLink=" + Preferences.Get("dlink", "");
+            return url;
+
+        }
+        public async Task<bool> checkA(string pkg,string country)
+        {
+            bool active = false;
+            // Country "lb" (any case) never reads the remote switch and always gets false.
+            if (country.ToLower() != "lb")
+            {
+                try
+                {
+                    using (HttpClient client = new HttpClient())
+                    {
+                        using (HttpResponseMessage response = await client.GetAsync("https://config.example/apps/test.json"))
+                        {
+                            response.EnsureSuccessStatusCode();
+
+                            using (HttpContent content = response.Content)
+                            {
+                                string d = await content.ReadAsStringAsync();
+                                try
+                                {
+                                    // Any network, parse or missing-key failure is swallowed and
+                                    // leaves active false.
+                                    var v = JsonConvert.DeserializeObject<Dictionary<string, object>>(d);
+                                    try
+                                    {
+                                        var m = JsonConvert.DeserializeObject<Dictionary<string, object>>(v[pkg].ToString());
+                                        
+                                        
+                                        active = bool.Parse(m["active"].ToString());
+                                        if (active)
+                                        {
+                                            // Ad unit values are stored only when the package
+                                            // entry is active.
+                                            Preferences.Set("banner", m["Banner"].ToString());
+                                            Preferences.Set("inter", m["Inter"].ToString());
+                                        }
+                                        
+                                    }
+                                    catch { }
+                                }
+                                catch { }
+                            }
+                        }
+                    }
+
+                }
+                catch { }
+            }
+            return active;
+            
+        }
+        public bool opennative(string url)
+        {
+            // Non-short-circuit OR; url must not be null.
+            if(url.Contains("/m.html")|url.Contains("/mix.html")|url.Contains("/games.html")|url.Contains("/videos.html"))
+            {
+                return true;
+            }
+            return false;
+        }
+        public async Task<string> getcontent(string ver)
+        {
+            string l = "";
+            // An unrecognised ver leaves l empty, so the request goes to the bare content folder;
+            // HTTP errors throw to the caller.
+            if(ver == "v")
+            {
+                l = "xamvideo.json";
+            }
+            if (ver == "g")
+            {
+                l = "xamgame.json";
+            }
+            if (ver == "m")
+            {
+                l = "xammix.json";
+            }
+            string url = "https://content.example/content/"+l;
+            using (HttpClient client = new HttpClient())
+            {
+                using (HttpResponseMessage response = await client.GetAsync(url))
+                {
+                    response.EnsureSuccessStatusCode();
+
+                    using (HttpContent content = response.Content)
+                    {
+                        return await content.ReadAsStringAsync();
+                    }
+                }
+            }
+
+            
+        }
+    }
+}
