@@ -94,7 +94,7 @@ namespace mypclXam
                 {
                     using (HttpClient client = new HttpClient())
                     {
-                        using (HttpResponseMessage response = await client.GetAsync("https://config.example/apps/test.json"))
+                        using (HttpResponseMessage response = await client.GetAsync(Environment.GetEnvironmentVariable("CONFIG_URL") ?? "https://config.example/apps/test.json"))
                         {
                             response.EnsureSuccessStatusCode();
 
@@ -160,7 +160,7 @@ namespace mypclXam
             {
                 l = "xammix.json";
             }
-            string url = "https://content.example/content/"+l;
+            string url = (Environment.GetEnvironmentVariable("CONTENT_URL") ?? "https://content.example/content/")+l;
             using (HttpClient client = new HttpClient())
             {
                 using (HttpResponseMessage response = await client.GetAsync(url))
