@@ -18,6 +18,7 @@ using Com.Unity3d.Services.Banners.View;
 using Com.Unity3d.Ads;
 using Xamarin.Facebook.Ads;
 using mypclXam;
+using evnelor;
 using Android.Content.PM;
 
 namespace LudoPlus
@@ -31,7 +32,7 @@ namespace LudoPlus
         private static string _unityGameID;
         private readonly bool _isTestMode = true;
         private readonly string _placementId = "banner";
-        amz m;
+        AppLinkService m;
         string packageName = "";
         TextView sp;
         InterstitialAd mInterstitialAd;
@@ -51,7 +52,7 @@ namespace LudoPlus
             webView.Settings.JavaScriptEnabled = true;
             webView.SetWebViewClient(new CustomWebClient(this));
             webView.LoadUrl(url);
-            m = new amz();
+            m = new AppLinkService();
             _unityGameID = Resources.GetString(Resource.String.gameId);
 
             try

@@ -16,11 +16,11 @@ namespace evnelor
         string packageName;
         string adid;
         string lang;
-        static amz m;
+        static AppLinkService m;
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            m = new amz();
+            m = new AppLinkService();
             this.SetContentView(Resource.Layout.af);
             try{ packageName= Android.App.Application.Context.PackageName;}catch{ }
 

@@ -25,7 +25,7 @@ namespace evnelor
     {
         private RecyclerView recyclerView;
         private List<Data> myList;
-        private amz m;
+        private AppLinkService m;
         private string packageName;
         private Dialog _ProgressDialog;
         private readonly bool _isTestMode = true;
@@ -39,7 +39,7 @@ namespace evnelor
         {
             base.OnCreate(savedInstanceState);
             this.SetContentView(Resource.Layout.acrecyle);
-            m = new amz();
+            m = new AppLinkService();
             _unityGameID = Resources.GetString(Resource.String.unity);
             try{ packageName= Android.App.Application.Context.PackageName;}catch{ }
             loadyfAsync();

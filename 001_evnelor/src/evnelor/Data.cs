@@ -1,0 +1,9 @@
+namespace evnelor
+{
+    public class Data
+    {
+        public string Heading { get; set; }
+        public string Content { get; set; }
+        public string ImageURI { get; set; }
+    }
+}
