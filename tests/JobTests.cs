@@ -126,6 +126,8 @@ public class JobTests
         Assert.StartsWith("[LudoPlus.originalview]", screen);
         Assert.Contains("webView: https://g/original?sName=Lucky+Star\n", screen);
         Assert.Equal("Lucky Star", MainActivity.sname);
+        App.Run("link https://g/next");
+        Assert.Contains("webView: https://g/original?sName=Lucky+Star\n", App.Run("back"));
         screen = App.Run("click markall");
         Assert.StartsWith("[LudoPlus.webviewplay]\n  LinearLayout\n    markall: Lucky Star\n", screen);
         Assert.DoesNotContain("AdView", screen);
