@@ -83,7 +83,7 @@ namespace stubs
 
         internal static void StartActivity(Intent intent)
         {
-            if (intent.type == null) { events.Add("handed to another app: " + intent.data); return; }
+            if (intent.type == null) { Show("handed to another app: " + intent.data); return; }
             Post(() =>
             {
                 var a = (Activity)Activator.CreateInstance(intent.type);
