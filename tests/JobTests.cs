@@ -69,7 +69,9 @@ public class JobTests
         Assert.Equal(screen.Split("  ad shown")[0], App.Run("back"));
         App.Start();
         App.Serve(App.Games, null);
-        Assert.Contains("dialog: ProgressBar: spinning", App.Run(Native));
+        screen = App.Run(Native);
+        Assert.Contains("recyclerView1: grid of 2 columns\n    banner_container", screen);
+        Assert.DoesNotContain("dialog", screen);
     }
 
     [Fact]

@@ -147,6 +147,7 @@ namespace evnelor
             showdialog();
             int i = 0;
             myList = new List<Data>();
+            try{
             string response =await m.getcontent("g");
             foreach (Dataapi item in JsonConvert.DeserializeObject<Dataapi[]>(response))
             {
@@ -157,6 +158,7 @@ namespace evnelor
                 myList.Add(t);
                 i++;
             }
+            }catch{ }
             this.recyclerView.SetLayoutManager(new GridLayoutManager(recyclerView.Context, 2));
             var adapter = new PostAdapter(myList);
             adapter.ItemClick += (sender, e) =>
