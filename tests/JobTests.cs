@@ -104,6 +104,10 @@ public class JobTests
         Assert.StartsWith("[evnelor.webviewplay]\n  webView: https://g/1.html\n", screen);
         Assert.Contains("ad shown: facebook interstitial I1", screen);
         Assert.StartsWith("[evnelor.loadRecyclerView]", App.Run("back"));
+        App.Serve(App.Config, App.Active(false));
+        Host.Start(typeof(MainActivity).Assembly);
+        App.Run(Native);
+        Assert.StartsWith("[evnelor.webviewplay]", App.Run("tap 0"));
 
         App.Start(active: false);
         App.Run(Native);

@@ -97,7 +97,7 @@ namespace evnelor
         {
         if (MainActivity.open)
         {
-        mInterstitialAd.Destroy();
+        mInterstitialAd?.Destroy();
         mInterstitialAd = new InterstitialAd(this, Preferences.Get("inter", ""));
         mInterstitialAd.LoadAd();
         mInterstitialAd.SetAdListener(new AdListener(this));
