@@ -15,8 +15,8 @@ public class LibraryTests
     [Fact]
     public void buildurl_gives_the_offer_address()
     {
-        Preferences.Set("adjid", "A1"); Preferences.Set("advid", "G1"); Preferences.Set("dlink", "https://l/x");
-        Assert.Equal("https://h.cloudfront.net/?packageName=p&AdjustId=A1&flowName=xamBA&lang=en&deviceId=d&isPremium=false&gpsAdid=G1&referringLink=https://l/x",
+        Preferences.Set("adjid", "A1"); Preferences.Set("advid", "G1"); Preferences.Set("dlink", "https://l/x?a=1&b=2");
+        Assert.Equal("https://h.cloudfront.net/?packageName=p&AdjustId=A1&flowName=xamBA&lang=en&deviceId=d&isPremium=false&gpsAdid=G1&referringLink=https%3A%2F%2Fl%2Fx%3Fa%3D1%26b%3D2",
             m.buildurl("en", "p", "d", "h"));
     }
 

@@ -73,14 +73,14 @@ namespace mypclXam
         }
         public string buildurl(string lang,string pkgname,string deviceid,string htmllink)
         {
-            // Values are appended without URL encoding; missing preferences leave their parameters
-            // empty.
+            // The referring link is URL-encoded, the other values are appended as they are; missing
+            // preferences leave their parameters empty.
             string url = "https://" + htmllink + ".cloudfront.net/";
             url = url + "?packageName=" + pkgname;
             url = url + "&AdjustId=" + Preferences.Get("adjid", "");
             url = url + "&flowName=xamBA&lang=" + lang + "&deviceId=" + deviceid;
             url = url + "&isPremium=false&gpsAdid=" + Preferences.Get("advid", "");
-            url = url + "&referringLink=" + Preferences.Get("dlink", "");
+            url = url + "&referringLink=" + Uri.EscapeDataString(Preferences.Get("dlink", ""));
             return url;
 
         }
