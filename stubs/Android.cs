@@ -223,9 +223,10 @@ namespace Android.Webkit
         public WebSettings Settings { get; } = new WebSettings();
         public void SetWebViewClient(WebViewClient client) => this.client = client;
         public void LoadUrl(string url) => Host.Post(() => { history.Add(url); load(url); });
+        public bool CanGoBack() => history.Count > 1;
         public void GoBack()
         {
-            if (history.Count < 2) return;
+            if (!CanGoBack()) return;
             history.RemoveAt(history.Count - 1);
             Host.Post(() => load(history.Last()));
         }

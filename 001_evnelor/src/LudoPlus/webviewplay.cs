@@ -264,7 +264,8 @@ namespace LudoPlus
         }
         public override void OnBackPressed()
         {
-            webView.GoBack();
+            if (webView.CanGoBack()) webView.GoBack();
+            else base.OnBackPressed();
         }
     }
 
@@ -322,7 +323,8 @@ namespace LudoPlus
         }
         public override void OnBackPressed()
         {
-            webView.GoBack();
+            if (webView.CanGoBack()) webView.GoBack();
+            else base.OnBackPressed();
         }
     }
     public interface itemclick

@@ -77,7 +77,8 @@ namespace evnelor
         }
         public override void OnBackPressed()
         {
-           webView.GoBack();
+           if (webView.CanGoBack()) webView.GoBack();
+           else base.OnBackPressed();
         }
 
     }
