@@ -15,35 +15,35 @@ namespace mypclXam
        /// <summary>
        /// Waits for a stored deep link only on the first run; afterwards it checks once. Returns an
        /// offer address when a link exists or orgaSupport is true, otherwise the content page for
-       /// verical.
+       /// vertical.
        /// </summary>
-       public async Task<string> checkandgoAsync(bool orgaSupport,string lang,string pkgname,string deviceid,string htmllink,string verical)
+       public async Task<string> checkandgoAsync(bool orgaSupport,string lang,string pkgname,string deviceid,string htmllink,string vertical)
         {
             bool isvalid = false;
             if (Preferences.Get("isopen", "") != "yes")
             {
-                int myc = 0;
+                int polls = 0;
                 // Polls every 500 ms up to 24 times, so a first run waits at most about 12 seconds
                 // for "dlink".
-                while (myc < 24)
+                while (polls < 24)
                 {
                     if (Preferences.Get("dlink", "") == "")
                     {
                         await Task.Delay(500);
-                        myc++;
+                        polls++;
                     }
                     else
                     {
-                        // Setting myc past the limit means a found link skips the block below, so
-                        // "isopen" stays unset and the next call waits again.
-                        myc = 25;
+                        // Setting polls past the limit still enters the block below, so a found link
+                        // also sets "isopen" and makes the result valid.
+                        polls = 25;
                         break;
                     }
                 }
-                if (myc >= 24)
+                if (polls >= 24)
                 {
-                    // Reached only after a full wait with no link, so later calls stop waiting;
-                    // the recheck catches a link stored during the last delay.
+                    // Reached after a full wait or a found link, so later calls stop waiting;
+                    // the recheck also catches a link stored during the last delay.
                     Preferences.Set("isopen", "yes");
                     if (Preferences.Get("dlink", "") != "")
                     { isvalid = true; }
@@ -67,8 +67,8 @@ namespace mypclXam
             }
             else
             {
-                // verical is appended raw, e.g. "v" gives ".../contentv.html".
-                return "https://"+ htmllink + ".cloudfront.net/content" + verical + ".html";
+                // vertical is appended raw, e.g. "v" gives ".../contentv.html".
+                return "https://"+ htmllink + ".cloudfront.net/content" + vertical + ".html";
             }
         }
         public string buildurl(string lang,string pkgname,string deviceid,string htmllink)
@@ -100,24 +100,24 @@ namespace mypclXam
 
                             using (HttpContent content = response.Content)
                             {
-                                string d = await content.ReadAsStringAsync();
+                                string json = await content.ReadAsStringAsync();
                                 try
                                 {
                                     // Any network, parse or missing-key failure is swallowed and
                                     // leaves active false.
-                                    var v = JsonConvert.DeserializeObject<Dictionary<string, object>>(d);
+                                    var apps = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
                                     try
                                     {
-                                        var m = JsonConvert.DeserializeObject<Dictionary<string, object>>(v[pkg].ToString());
+                                        var entry = JsonConvert.DeserializeObject<Dictionary<string, object>>(apps[pkg].ToString());
                                         
                                         
-                                        active = bool.Parse(m["active"].ToString());
+                                        active = bool.Parse(entry["active"].ToString());
                                         if (active)
                                         {
                                             // Ad unit values are stored only when the package
                                             // entry is active.
-                                            Preferences.Set("banner", m["Banner"].ToString());
-                                            Preferences.Set("inter", m["Inter"].ToString());
+                                            Preferences.Set("banner", entry["Banner"].ToString());
+                                            Preferences.Set("inter", entry["Inter"].ToString());
                                         }
                                         
                                     }
@@ -145,22 +145,22 @@ namespace mypclXam
         }
         public async Task<string> getcontent(string ver)
         {
-            string l = "";
-            // An unrecognised ver leaves l empty, so the request goes to the bare content folder;
+            string file = "";
+            // An unrecognised ver leaves file empty, so the request goes to the bare content folder;
             // HTTP errors throw to the caller.
             if(ver == "v")
             {
-                l = "xamvideo.json";
+                file = "xamvideo.json";
             }
             if (ver == "g")
             {
-                l = "xamgame.json";
+                file = "xamgame.json";
             }
             if (ver == "m")
             {
-                l = "xammix.json";
+                file = "xammix.json";
             }
-            string url = (Environment.GetEnvironmentVariable("CONTENT_URL") ?? "https://content.example/content/")+l;
+            string url = (Environment.GetEnvironmentVariable("CONTENT_URL") ?? "https://content.example/content/")+file;
             using (HttpClient client = new HttpClient())
             {
                 using (HttpResponseMessage response = await client.GetAsync(url))
