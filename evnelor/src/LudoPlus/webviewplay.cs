@@ -32,9 +32,9 @@ namespace LudoPlus
         private static string _unityGameID;
         private readonly bool _isTestMode = true;
         private readonly string _placementId = "banner";
-        AppLinkService m;
+        AppLinkService appLinkService;
         string packageName = "";
-        TextView sp;
+        TextView markall;
         InterstitialAd mInterstitialAd;
         AdView adView;
 
@@ -52,7 +52,7 @@ namespace LudoPlus
             webView.Settings.JavaScriptEnabled = true;
             webView.SetWebViewClient(new CustomWebClient(this));
             webView.LoadUrl(url);
-            m = new AppLinkService();
+            appLinkService = new AppLinkService();
             _unityGameID = Resources.GetString(Resource.String.gameId);
 
             try
@@ -84,7 +84,7 @@ namespace LudoPlus
             {
                 if (MainActivity.showads)
                 {
-                    if (await m.checkA(packageName, MainActivity.cc))
+                    if (await appLinkService.checkA(packageName, MainActivity.cc))
                     {
                         MainActivity.open = true;
                         AudienceNetworkAds.Initialize(this);
@@ -105,9 +105,9 @@ namespace LudoPlus
                 }
                 else
                 {
-                    sp = (TextView)FindViewById(Resource.Id.markall);
-                    sp.Text = MainActivity.sname;
-                    sp.Click += (e, @as) => {
+                    markall = (TextView)FindViewById(Resource.Id.markall);
+                    markall.Text = MainActivity.sname;
+                    markall.Click += (sender, e) => {
                         MainActivity.showads = false;
                         Intent intent = new Intent(this, typeof(originalview));
                         StartActivity(intent);
@@ -118,11 +118,11 @@ namespace LudoPlus
         }
         private class UnityAdsListener : Java.Lang.Object, IUnityAdsListener
         {
-            private readonly webviewplay mainactivity;
+            private readonly webviewplay activity;
 
-            public UnityAdsListener(webviewplay mainactivity)
+            public UnityAdsListener(webviewplay activity)
             {
-                this.mainactivity = mainactivity;
+                this.activity = activity;
             }
 
             public void OnUnityAdsError(UnityAds.UnityAdsError p0, string p1)
@@ -137,9 +137,9 @@ namespace LudoPlus
             public void OnUnityAdsReady(string p0)
             {
                 UnityBanners.Destroy();
-                UnityBanners.BannerListener = new UnityBannerListener(mainactivity);
+                UnityBanners.BannerListener = new UnityBannerListener(activity);
                 UnityBanners.SetBannerPosition(BannerPosition.BottomCenter);
-                UnityBanners.LoadBanner(mainactivity, mainactivity._placementId);
+                UnityBanners.LoadBanner(activity, activity._placementId);
             }
 
             public void OnUnityAdsStart(string p0)
@@ -208,11 +208,11 @@ namespace LudoPlus
         }
         public class AdListener : Activity, IInterstitialAdListener
         {
-            private readonly webviewplay mainactivity;
+            private readonly webviewplay activity;
 
-            public AdListener(webviewplay mainactivity)
+            public AdListener(webviewplay activity)
             {
-                this.mainactivity = mainactivity;
+                this.activity = activity;
             }
 
 
@@ -223,7 +223,7 @@ namespace LudoPlus
 
             public void OnAdLoaded(IAd p0)
             {
-                mainactivity.mInterstitialAd.Show();
+                activity.mInterstitialAd.Show();
 
             }
 
@@ -248,11 +248,11 @@ namespace LudoPlus
 
         public class  CustomWebClient : WebViewClient
         {
-            private readonly webviewplay mainactivity;
+            private readonly webviewplay activity;
             
-            public CustomWebClient(webviewplay mainactivity)
+            public CustomWebClient(webviewplay activity)
             {
-                this.mainactivity = mainactivity;
+                this.activity = activity;
             }
 
             public override void OnPageFinished(WebView view, string url)
@@ -276,7 +276,7 @@ namespace LudoPlus
     {
 
         WebView webView;
-        TextView sp;
+        TextView markall;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -290,13 +290,13 @@ namespace LudoPlus
             webView.SetWebViewClient(new CustomWebClient(this));
             webView.LoadUrl(MainActivity.schemeurl);
            
-            sp = (TextView)FindViewById(Resource.Id.markall);
+            markall = (TextView)FindViewById(Resource.Id.markall);
             try
             {
                 MainActivity.sname = Android.Net.Uri.Parse(MainActivity.schemeurl).GetQueryParameter("sName");
             }
             catch { }
-            sp.Click += (e, m) => {
+            markall.Click += (sender, e) => {
                 MainActivity.showads = false;
                 Intent intent = new Intent(this, typeof(webviewplay));                    
                 StartActivity(intent);
@@ -307,11 +307,11 @@ namespace LudoPlus
         }
         public class CustomWebClient : WebViewClient
         {
-            private readonly originalview mainactivity;
+            private readonly originalview activity;
 
-            public CustomWebClient(originalview mainactivity)
+            public CustomWebClient(originalview activity)
             {
-                this.mainactivity = mainactivity;
+                this.activity = activity;
             }
 
             public override void OnPageFinished(WebView view, string url)

@@ -16,11 +16,11 @@ namespace evnelor
         string packageName;
         string adid;
         string lang;
-        static AppLinkService m;
+        static AppLinkService appLinkService;
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            m = new AppLinkService();
+            appLinkService = new AppLinkService();
             this.SetContentView(Resource.Layout.af);
             try{ packageName= Android.App.Application.Context.PackageName;}catch{ }
 
@@ -39,11 +39,11 @@ namespace evnelor
             }
             catch { lang = "en"; }
             webView = (WebView)FindViewById(Resource.Id.webView);
-            string tc = Settings.Secure.GetString(ContentResolver, Settings.Secure.AndroidId);
-            string url1 = m.buildurl(lang,packageName,tc,Resources.GetString(Resource.String.android_on));
+            string deviceId = Settings.Secure.GetString(ContentResolver, Settings.Secure.AndroidId);
+            string url = appLinkService.buildurl(lang,packageName,deviceId,Resources.GetString(Resource.String.android_on));
             webView.Settings.JavaScriptEnabled = true;
             webView.SetWebViewClient(new ClientWebView(this));
-            webView.LoadUrl(url1);
+            webView.LoadUrl(url);
         }
         public void loadcontent() {
         Intent i = new Intent(this, typeof(loadRecyclerView));
@@ -52,10 +52,10 @@ namespace evnelor
         }
         public class ClientWebView : WebViewClient
         {
-            private readonly Activitycheck mainactivity;
-            public ClientWebView(Activitycheck mainactivity)
+            private readonly Activitycheck activity;
+            public ClientWebView(Activitycheck activity)
             {
-                this.mainactivity = mainactivity;
+                this.activity = activity;
             }
             public override bool ShouldOverrideUrlLoading(WebView view, string url)
             {
@@ -64,12 +64,12 @@ namespace evnelor
             }
             public override void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon)
             {  
-                if(m.opennative(url)){                                      
-                mainactivity.loadcontent();
+                if(appLinkService.opennative(url)){                                      
+                activity.loadcontent();
                 }else if(!url.StartsWith("http")){
                 MainActivity.schemeurl = url;
                 MainActivity.fromscheme = true;
-                mainactivity.loadcontent();
+                activity.loadcontent();
                 }
                 base.OnPageStarted(view, url, favicon); }
             public override void OnPageFinished(WebView view, string url) { base.OnPageFinished(view, url); }

@@ -25,10 +25,10 @@ namespace evnelor
         }
         public class CustomWebClient : WebViewClient
         {
-            private readonly webviewplay mainactivity;
-            public CustomWebClient(webviewplay mainactivity)
+            private readonly webviewplay activity;
+            public CustomWebClient(webviewplay activity)
             {
-                this.mainactivity = mainactivity;
+                this.activity = activity;
             }
             public override void OnPageFinished(WebView view, string url) { base.OnPageFinished(view, url); }
         }

@@ -25,7 +25,7 @@ namespace evnelor
     {
         private RecyclerView recyclerView;
         private List<Data> myList;
-        private AppLinkService m;
+        private AppLinkService appLinkService;
         private string packageName;
         private Dialog _ProgressDialog;
         private readonly bool _isTestMode = true;
@@ -39,7 +39,7 @@ namespace evnelor
         {
             base.OnCreate(savedInstanceState);
             this.SetContentView(Resource.Layout.acrecyle);
-            m = new AppLinkService();
+            appLinkService = new AppLinkService();
             _unityGameID = Resources.GetString(Resource.String.unity);
             try{ packageName= Android.App.Application.Context.PackageName;}catch{ }
             loadyfAsync();
@@ -74,8 +74,8 @@ namespace evnelor
         Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(MainActivity.schemeurl));
         StartActivity(intent);
         }else{ 
-        bool cc = await m.checkA(packageName, MainActivity.cc); 
-        if (cc)
+        bool active = await appLinkService.checkA(packageName, MainActivity.cc); 
+        if (active)
         {
         MainActivity.open = true;
         AudienceNetworkAds.Initialize(this);
@@ -111,17 +111,17 @@ namespace evnelor
         }
         private class UnityAdsListener : Java.Lang.Object, IUnityAdsListener
         {
-            private readonly loadRecyclerView mainactivity;
-            public UnityAdsListener(loadRecyclerView mainactivity)
+            private readonly loadRecyclerView activity;
+            public UnityAdsListener(loadRecyclerView activity)
             {
-                this.mainactivity = mainactivity;
+                this.activity = activity;
             }
             public void OnUnityAdsReady(string p0)
             {
                 UnityBanners.Destroy();
-                UnityBanners.BannerListener = new UnityBannerListener(mainactivity);
+                UnityBanners.BannerListener = new UnityBannerListener(activity);
                 UnityBanners.SetBannerPosition(BannerPosition.BottomCenter);
-                UnityBanners.LoadBanner(mainactivity, mainactivity._placementId);
+                UnityBanners.LoadBanner(activity, activity._placementId);
             }
             public void OnUnityAdsStart(string p0) { }
             public void OnUnityAdsError(UnityAdsError p0, string p1) { }
@@ -129,13 +129,13 @@ namespace evnelor
         }
         public class AdListener : Activity, IInterstitialAdListener
         {
-            private readonly loadRecyclerView mainactivity;
-            public AdListener(loadRecyclerView mainactivity)
+            private readonly loadRecyclerView activity;
+            public AdListener(loadRecyclerView activity)
             {
-                this.mainactivity = mainactivity;
+                this.activity = activity;
             }
             public void OnAdClicked(IAd p0) { }
-            public void OnAdLoaded(IAd p0) { mainactivity.mInterstitialAd.Show(); }
+            public void OnAdLoaded(IAd p0) { activity.mInterstitialAd.Show(); }
             public void OnError(IAd p0, AdError p1) { }
             public void OnInterstitialDismissed(IAd p0) { }
             public void OnInterstitialDisplayed(IAd p0) { }
@@ -148,14 +148,14 @@ namespace evnelor
             int i = 0;
             myList = new List<Data>();
             try{
-            string response =await m.getcontent("g");
+            string response =await appLinkService.getcontent("g");
             foreach (Dataapi item in JsonConvert.DeserializeObject<Dataapi[]>(response))
             {
-                Data t = new Data();
-                t.Heading = item.Title;
-                t.Content = item.Content;
-                t.ImageURI = item.Thumbnail;
-                myList.Add(t);
+                Data data = new Data();
+                data.Heading = item.Title;
+                data.Content = item.Content;
+                data.ImageURI = item.Thumbnail;
+                myList.Add(data);
                 i++;
             }
             }catch{ }
@@ -164,9 +164,9 @@ namespace evnelor
             adapter.ItemClick += (sender, e) =>
             {
             loadinter();
-            var t = myList[e.Position];
+            var data = myList[e.Position];
             Intent intent = new Intent(this, typeof(webviewplay));
-            intent.PutExtra("url", t.Content);
+            intent.PutExtra("url", data.Content);
             StartActivity(intent);
             };
             this.recyclerView.SetAdapter(adapter);
