@@ -180,16 +180,9 @@ namespace LudoPlus
                     _activity.FindViewById(Resource.Id.bannerViewgt).Visibility = Android.Views.ViewStates.Visible;
 
 
-                    if (view == null)
-                    {
-                        ViewGroup bannergt = (ViewGroup)_activity.FindViewById(Resource.Id.bannerLayout);
-
-                    }
-                    else
+                    if (view != null)
                     {
                         ((ViewGroup)_activity.FindViewById(Resource.Id.bannerViewgt)).AddView(view);
-                        ViewGroup bannerLayout = (ViewGroup)_activity.FindViewById(Resource.Id.bannerLayout);
-
                     }
                 }
                 catch (Java.Lang.Exception)

@@ -145,7 +145,6 @@ namespace evnelor
         private async Task SetupRecyclerViewAsync()
         {
             showdialog();
-            int i = 0;
             myList = new List<Data>();
             try{
             string response =await appLinkService.getcontent("g");
@@ -156,7 +155,6 @@ namespace evnelor
                 data.Content = item.Content;
                 data.ImageURI = item.Thumbnail;
                 myList.Add(data);
-                i++;
             }
             }catch{ }
             this.recyclerView.SetLayoutManager(new GridLayoutManager(recyclerView.Context, 2));
